@@ -53,4 +53,25 @@ namespace game
 		}
 		public bool IsSteamApiEnabled;
 	}
+
+    /// <summary>
+    /// Флаги сборки и текущий уровень
+    /// </summary>
+    public static class GameController
+    {
+        public static int CurrentLevelNumber { get; set; }
+
+        static BUILDS_TYPE BuildsType
+        {
+            get
+            {
+                var config = Resources.Load<GameControllerConfig>("GameControllerConfig");
+                return config ? config._buildsType : BUILDS_TYPE.NONE;
+            }
+        }
+
+        public static bool IsGamePlayCheats { get { return (BuildsType & BUILDS_TYPE.GAMEPLAY_CHEATS) != 0; } }
+        public static bool IsMapCheats { get { return (BuildsType & BUILDS_TYPE.MAP_CHEATS) != 0; } }
+        public static bool IsCollectorMode { get { return (BuildsType & BUILDS_TYPE.COLLECTOR) != 0; } }
+    }
 }
