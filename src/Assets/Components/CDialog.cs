@@ -146,7 +146,7 @@ namespace game
                 return;
             }
 
-            (isLeftActiv ? TextRight : TextLeft).text = res;
+            (isLeftActiv ? TextRight : TextLeft).text = TextCuter(res);
 
             if (current_string <= persSprites.Length)
             {
