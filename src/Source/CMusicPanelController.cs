@@ -18,13 +18,13 @@ namespace game
 
         private string document_path;
 
-        public string resource_path = "assets\\music";
+        public string resource_path = "assets/music";
 
         
 
         void Awake()
         {
-            document_path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+            document_path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.DoNotVerify);
             SaveText.GetComponent<Text>().text = TextReplaceController.GetTextWithParameter<string>("saveTo", Application.productName + "_OST");
             document_path = Path.Combine(document_path, Application.productName + "_OST");
             Directory.CreateDirectory(document_path);
@@ -88,7 +88,7 @@ namespace game
             {
                 Directory.CreateDirectory(document_path);
             }
-            Process.Start(document_path);
+            Process.Start(new ProcessStartInfo(document_path) { UseShellExecute = true });
         }
 
         public void copyFile(Button button)
@@ -97,7 +97,7 @@ namespace game
             if (!Directory.Exists(document_path))
                 Directory.CreateDirectory(document_path);
 
-            string name_file = @"\" + button.name + ".mp3";
+            string name_file = "/" + button.name + ".mp3";
             string filePath = document_path + name_file;
             string source_filePath = resource_path + name_file;
 
