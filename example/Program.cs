@@ -45,7 +45,7 @@ namespace game
                     break;
                 case "click":
                     var button = GameObject.Find(argument).GetComponent<Button>();
-                    if (button)
+                    if (button && button.interactable)
                         button.onClick.Invoke();
                     else
                         GameObject.Find(argument).SendMessage("OnMouseUp");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace game
@@ -43,10 +44,7 @@ namespace game
                 button.transform.position = new Vector3(level % 100 * 3, level / 100, 0);
                 button.gameObject.AddComponent<Image>();
                 button.gameObject.AddComponent<LevelButton>().sprites = level < 100 || level > 1000 ? map.starSprites : map.extraSprites;
-                var trigger = button.gameObject.AddComponent<UnityEngine.EventSystems.EventTrigger>();
-                var enter = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.PointerEnter };
-                enter.callback.AddListener(e => map.ShowBubble(button));
-                trigger.triggers.Add(enter);
+                Hover(button.gameObject, EventTriggerType.PointerEnter, () => map.ShowBubble(button));
             }
             Button town = null;
             town = Click(canvas, "Town", () => map.MoveToGame(town));
@@ -59,10 +57,12 @@ namespace game
                     map.SetAfterCartooneScene("MapScene");
                     map.MoveToCartoon(cartoon);
                 });
+                Hover(cartoon.gameObject, EventTriggerType.PointerEnter, () => map.ShowNamedBubble(cartoon));
+                Hover(cartoon.gameObject, EventTriggerType.PointerExit, map.HideBubble);
             }
             Picture(canvas, "collection_bubble", Blank("collection_bubble"));
             Picture(canvas, "collection_blocker", Blank("collection_blocker"));
-            Click(canvas, "gold_star_buble", map.HideGoldStarBubble);
+            Click(canvas, "gold_star_buble", map.HideGoldStarBubble).gameObject.AddComponent<Image>().sprite = Blank("gold_star_buble");
             Click(canvas, "back", map.MoveBackToMenu);
             Click(canvas, "play", map.PlayLastLevel);
             Click(canvas, "quit", map.Quit);
@@ -76,6 +76,7 @@ namespace game
             foreach (var field in new[] { "header", "content", "result" })
                 Set(bubble, field, Label(bubble.gameObject, "award_" + field));
             awards.bubble = bubble;
+            Click(canvas, "awards", () => awards.SetAwardsValue(false));
             foreach (var name in new[] { "ach|stars", "ach|owl", "ach|letter" })
             {
                 var award = Ui(name, awards.gameObject).AddComponent<Award>();
@@ -86,6 +87,13 @@ namespace game
                     Label(award.gameObject, text);
             }
             AchievmentPanel(canvas);
+        }
+
+        static void Hover(GameObject go, EventTriggerType id, System.Action action)
+        {
+            var entry = new EventTrigger.Entry { eventID = id };
+            entry.callback.AddListener(e => action());
+            go.AddComponent<EventTrigger>().triggers.Add(entry);
         }
 
         static void AchievmentPanel(GameObject parent)
