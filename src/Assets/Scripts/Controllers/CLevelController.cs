@@ -103,6 +103,7 @@ public class CLevelController : MonoBehaviour, ISerializationCallbackReceiver
         Sprite res = ResourceList.BaseResources[ids[resId]];
         int count = Random.Range(0, 6) * 5 + 20;
         playersResources.AddResource(res, count);
+        UpdateResourceStrings();
         CIncomeText increasePoints = GameObject.Instantiate(IncomeTextPrefrab);
         increasePoints.transform.SetParent(incomParent);
         StartCoroutine(increasePoints.show(count.ToString(), res, pos,false));
