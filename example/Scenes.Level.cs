@@ -47,7 +47,12 @@ namespace game
                 if (castle.CurrentState == null && CLevelController.Instance.PayPrice(castle.stateController.GetStates[0].Price.Resources))
                     castle.StageProgress(1);
             });
-            Building("farm", null, new Vector3(0, 0, 0), "field", null, baseResources[0]).GetComponent<StateController>().CurrentIndex = 0;
+            var farm = Building("farm", null, new Vector3(0, 0, 0), "field", null, baseResources[0]);
+            farm.GetComponent<StateController>().CurrentIndex = 0;
+            farm.gameObject.AddComponent<Button>().onClick.AddListener(() =>
+                CLevelController.Instance.AddResource(CLevelController.Instance.UseAllIncomeResourcesBonus(farm.CurrentState.Incom.Resources), farm.transform.position));
+            var profit = farm.gameObject.AddComponent<ResourseProfitChanger>();
+            profit.Resourse = baseResources[0];
             Building("bandit", null, new Vector3(6, 0, 0), "camp", null, null).DangerWeight = 1;
             var owl = Building("owl", null, new Vector3(6, 1, 0), "found", null, null);
             owl.gameObject.AddComponent<PuzzlePart>();
@@ -125,6 +130,12 @@ namespace game
             Picture(scroll.gameObject, "Image");
             Click(scroll.gameObject, "close_scroll", () => controller.ShowScrollPanel(letter));
             Click(ui, "read_scroll", () => controller.ShowScrollPanel(Blank("Scroll_of_letters")));
+            var oneLetter = new ResourceList();
+            oneLetter.AddResource(letter, 1);
+            Click(ui, "pick_letter", () => controller.AddResource(oneLetter));
+            Click(ui, "farm_bonus", () => profit.AddBonusIncomeResource(5));
+            Click(ui, "farm_percent", () => profit.AddBonusIncomePercent(50));
+            Click(canvas, "chest", () => controller.AddRandomRes(new Vector3(8, 0, 0)));
 
             var puzzle = Closed(Ui("new_puzzle_panel", canvas));
             Label(puzzle, "puzzle_text", "NewPuzzle");
@@ -150,6 +161,7 @@ namespace game
             var cheats = canvas.AddComponent<CLevelCheats>();
             cheats.cheatsResources = new[] { baseResources[0], baseResources[1], baseResources[2], baseResources[3], letter };
 
+            Components(canvas, castle);
             Tutorial(castle);
         }
 
@@ -167,7 +179,7 @@ namespace game
                 state.Incom.Resources.AddResource(incom, 10);
             building.AddComponent<StateController>().States.Add(state);
             building.AddComponent<BuildingWorkerController>().Workers = 1;
-            new GameObject("main_image").transform.SetParent(building.transform);
+            new GameObject("main_image").transform.SetParent(building.transform, false);
             var interactable = building.AddComponent<InteractableObject>();
             interactable.Name = name;
             return interactable;

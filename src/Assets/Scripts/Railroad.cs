@@ -10,13 +10,14 @@ namespace game
         public void OnLevelStart()
         {
             foreach (var train in GetComponentsInChildren<Train>())
-                train.speed = train.maxSpeed;
+                train.IsMoving = true;
         }
     }
 
     public class Train : MonoBehaviour
     {
         public float maxSpeed = 1f;
-        public float speed;
+        public bool IsMoving;
+        public float speed { get { return IsMoving ? maxSpeed : 0; } }
     }
 }

@@ -75,6 +75,7 @@ namespace game
         public static void SetCommonProperty(string key, int value)
         {
             SetProperty(commonPrefix + key, value);
+            SaveProfile();
         }
 
         public static int GetLevelMedal(int level)
