@@ -98,6 +98,7 @@ namespace game
 
         static void AchievmentPanel(GameObject parent)
         {
+            parent.AddComponent<CInGameAwards>();
             var panel = Ui("AchievmentPanel", parent);
             Picture(panel, "achievment_image");
             Picture(panel, "achievment_frame", Blank("achievment_frame"));

@@ -14,15 +14,14 @@ namespace game
             manager.AddComponent<TextReplaceController>();
             manager.AddComponent<SoundManager>().config = ScriptableObject.CreateInstance<SoundManagerConfig>();
             manager.GetComponent<SoundManager>().config.MainMenu = new AudioClip { name = "main_theme" };
-            manager.AddComponent<CInGameAwards>();
             var holder = manager.AddComponent<CAwardLevelsHolder>();
             foreach (var award in new[] { "ach_stars_1", "ach_stars", "ach_owl", "ach_tir", "ach_letter", "ach_wood" })
                 holder.Awards.Add(new AwardLevels { ShortName = award, Image = Blank(award), Levels = new List<int> { 1, 3, 10 } });
             var levels = manager.AddComponent<CLevelsConfig>();
-            levels.LevelsGoldTime = new List<float> { 0, 120, 150, 180 };
+            levels.LevelsGoldTime = new List<float> { 300, 120, 150, 180 };
             levels.ExtraLevelsGoldTime = new List<float> { 0, 100 };
             levels.CollectorGoldTime = new List<float> { 0, 200 };
-            levels.HardLevelsGoldTime = new List<float> { 0, 90, 110, 130 };
+            levels.HardLevelsGoldTime = new List<float> { 200, 90, 110, 130 };
             levels.HardExtraLevelsGoldTime = new List<float> { 0, 80 };
             levels.HardCollectorGoldTime = new List<float> { 0, 150 };
             new GameObject("ScreenResolution").AddComponent<CScreenResolutionController>();

@@ -51,6 +51,14 @@ namespace game.Tests
             Assert.Equal(new[] { 1, 2, 1, 1 }, names.Select(ProfileManager.GetProperty));
             Assert.Equal(new[] { true, false, true, true }, new[] { "ach_stars_1_0", "ach_stars_1", "ach_owl_0", "ach_tir_0" }
                 .Select(key => CInGameAwards.Achievments.Find(a => a.Key == key).isComplete));
+            Go("Town");
+            Do("key", "KeypadEnter");
+            Wait(0.1f);
+            while (GameObject.Find("dialog_panel"))
+                Do("click", "dialog_panel");
+            Wait(4);
+            Assert.NotNull(GameObject.Find("level_result_panel"));
+            Assert.Equal(2, ProfileManager.GetProperty("ach_stars"));
         }
 
         [Fact]
