@@ -34,6 +34,12 @@ namespace game
 
         public static void Run(string command, string argument)
         {
+            var target = GameObject.Find(argument);
+            if (!target && (command == "click" || command == "hover" || command == "leave"))
+            {
+                Console.WriteLine("no active object named " + argument);
+                return;
+            }
             switch (command)
             {
                 case "wait":
@@ -44,15 +50,14 @@ namespace game
                     Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), argument));
                     break;
                 case "click":
-                    var button = GameObject.Find(argument).GetComponent<Button>();
+                    var button = target.GetComponent<Button>();
                     if (button && button.interactable)
                         button.onClick.Invoke();
                     else
-                        GameObject.Find(argument).SendMessage("OnMouseUp");
+                        target.SendMessage("OnMouseUp");
                     break;
                 case "hover":
                 case "leave":
-                    var target = GameObject.Find(argument);
                     foreach (var trigger in target.GetComponents<EventTrigger>())
                     {
                         if (command == "hover")
