@@ -14,8 +14,7 @@ namespace game
     {
         static TextReplaceController Instance;
 
-        readonly List<KeyValuePair<string, string>> strings = new List<KeyValuePair<string, string>>();
-        readonly Dictionary<string, string> texts = new Dictionary<string, string>();
+        readonly OrderedDictionary<string, string> texts = new OrderedDictionary<string, string>();
 
         public static bool IsInstance { get { return Instance; } }
 
@@ -37,7 +36,6 @@ namespace game
             {
                 if (node.Attributes?["key"] == null)
                     continue;
-                strings.Add(new KeyValuePair<string, string>(node.Attributes["key"].Value, node.InnerText));
                 texts[node.Attributes["key"].Value] = node.InnerText;
             }
         }
@@ -77,7 +75,7 @@ namespace game
         {
             if (!IsInstance)
                 return new List<string>();
-            return Instance.strings.Where(s => s.Key.Contains(part)).Select(s => s.Value).ToList();
+            return Instance.texts.Where(s => s.Key.Contains(part)).Select(s => s.Value).ToList();
         }
 
         /// <summary>
