@@ -155,7 +155,7 @@ namespace game.Tests
         {
             Start();
             Do("click", "pick_letter");
-            Wait(10);
+            Wait(16);
             Assert.Equal("Postman", TextOf("achievment_name"));
             Assert.Equal(1, ProfileManager.GetProperty("ach_letter"));
             Assert.Equal(0, ProfileManager.GetProperty("ach_food"));

@@ -51,6 +51,8 @@ namespace game.Tests
             Assert.Equal(new[] { 1, 2, 1, 1 }, names.Select(ProfileManager.GetProperty));
             Assert.Equal(new[] { true, false, true, true }, new[] { "ach_stars_1_0", "ach_stars_1", "ach_owl_0", "ach_tir_0" }
                 .Select(key => CInGameAwards.Achievments.Find(a => a.Key == key).isComplete));
+            var shown = Enumerable.Range(0, 16).Select(i => { Wait(1); return TextOf("achievment_name"); }).Where(t => t != "").Distinct();
+            Assert.Equal(new[] { "First gold", "Owl finder", "Explorer" }, shown);
             Go("Town");
             Do("key", "KeypadEnter");
             Wait(0.1f);

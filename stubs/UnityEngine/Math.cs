@@ -109,6 +109,7 @@ namespace UnityEngine
     {
         public static int Min(int a, int b) => Math.Min(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         internal static float Clamp01(float f) => Math.Clamp(f, 0, 1);

@@ -209,7 +209,7 @@ namespace game
         {
             float dt = lastStartTime + showTime - Time.unscaledTime;
             StartCoroutine(MovePanel(achiev, dt, panel));
-            lastStartTime = Time.unscaledTime + showTime;
+            lastStartTime = Time.unscaledTime + Mathf.Max(dt, 0f);
         }
 
         private IEnumerator MovePanel(Achievment achiev, float waitTime, RectTransform panel)
