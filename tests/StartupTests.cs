@@ -91,7 +91,7 @@ namespace game.Tests
             Assert.Equal((1440, 810, false), (Screen.width, Screen.height, Screen.fullScreen));
             Do("fullscreen");
             Assert.Equal((1920, 1080, true), (Screen.width, Screen.height, Screen.fullScreen));
-            Assert.Equal("1", ProfileManager.GetString("FullScreen", ""));
+            Assert.Contains("FullScreen=1", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "profile.txt")));
             Do("fullscreen");
             Assert.Equal((1440, 810, false), (Screen.width, Screen.height, Screen.fullScreen));
             Assert.Equal("0", ProfileManager.GetString("FullScreen", ""));

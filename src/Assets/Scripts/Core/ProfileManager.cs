@@ -55,6 +55,7 @@ namespace game
         public static void SetString(string key, string value)
         {
             Properties[key] = value;
+            SaveProfile();
         }
 
         public static int GetProperty(string key)
@@ -75,7 +76,6 @@ namespace game
         public static void SetCommonProperty(string key, int value)
         {
             SetProperty(commonPrefix + key, value);
-            SaveProfile();
         }
 
         public static int GetLevelMedal(int level)
