@@ -222,6 +222,8 @@ namespace UnityEngine
 
         internal static void Kill(GameObject g)
         {
+            foreach (var m in g.comps.OfType<MonoBehaviour>().Where(m => m.awoken).ToArray())
+                Call(m, "OnDestroy");
             g.destroyed = true;
             all.Remove(g);
             g.comps.ForEach(c => c.destroyed = true);

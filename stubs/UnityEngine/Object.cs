@@ -19,7 +19,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => Alive(o);
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        /// <summary>Immediate: OnDisable runs, coroutines stop, and the object compares equal to null from now on.</summary>
+        /// <summary>Immediate: OnDisable and (for a GameObject) OnDestroy run, coroutines stop, and the object compares equal to null from now on.</summary>
         public static void Destroy(Object obj)
         {
             if (!obj || obj is Transform)
