@@ -187,6 +187,11 @@ namespace game
                 {
                     replacingChar = "...";
                     maxSubstringEnd = text.LastIndexOf(' ', maxLength);
+                    if (maxSubstringEnd < 0)
+                    {
+                        textPart = text.Substring(maxLength);
+                        return text.Substring(0, maxLength) + replacingChar;
+                    }
                 }
                 else
                     replacingChar = ",";
