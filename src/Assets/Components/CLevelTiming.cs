@@ -129,7 +129,7 @@ namespace game
 
             yield return new WaitForSeconds(delta - 2);
 
-            snowParticle.SetBool("isWorking", true);
+            snowParticle.SetBool("isWorking", false);
             for (float f = 1; f >= 0; f -= Time.deltaTime)
             {
                 _color.a = f;
