@@ -99,7 +99,7 @@ public class CLevelController : MonoBehaviour, ISerializationCallbackReceiver
     public void AddRandomRes(Vector3 pos)
     {
         int[] ids = { 0, 1, 2, 3 };
-        int resId = Random.Range(0, ids.Length-1);
+        int resId = Random.Range(0, ids.Length);
         Sprite res = ResourceList.BaseResources[ids[resId]];
         int count = Random.Range(0, 6) * 5 + 20;
         playersResources.AddResource(res, count);
