@@ -43,21 +43,18 @@ namespace game
                         tipButton = but;
                     }
                 }
-                tipObject = tipButton.gameObject;
-
-                if (!tipButton) parent.ArowDeactiv();
-                else tipButton.onClick.AddListener(() =>
+                if (!tipButton)
                 {
-                    DecreaseStopCount();
-                });
+                    parent.ArowDeactiv();
+                    gameObject.SetActive(false);
+                    return;
+                }
+                tipObject = tipButton.gameObject;
             }
 
             if (tipButton)
             {
-                tipButton.onClick.AddListener(() =>
-                {
-                    DecreaseStopCount();
-                });
+                tipButton.onClick.AddListener(DecreaseStopCount);
             }
             if (universalObject)
             {
@@ -122,7 +119,17 @@ namespace game
                 {
                     universalObject.OnStateChange.RemoveListener(DecreaseStopCount);
                 }
+                if (tipButton)
+                    tipButton.onClick.RemoveListener(DecreaseStopCount);
             }
+        }
+
+        private void OnDestroy()
+        {
+            if (tipButton)
+                tipButton.onClick.RemoveListener(DecreaseStopCount);
+            if (isUniversalObject)
+                universalObject.OnStateChange.RemoveListener(DecreaseStopCount);
         }
 
         private void Update()
