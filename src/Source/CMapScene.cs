@@ -66,7 +66,7 @@ namespace game
             InstantiateButtons(StandartSubUI, debug_levels_count, 0, isCheats, starSprites);
             InstantiateTown();
             if (isCollectorMode)
-                 InstantiateButtons(ColectionsSubUI, debug_levels_count, 1000, isCheats, starSprites);
+                 InstantiateButtons(ColectionsSubUI, collections_levels_count, 1000, isCheats, starSprites);
 
             if (ProfileManager.GetLevelMedal(1) == 3)
             {
@@ -271,7 +271,7 @@ namespace game
                 return;
             bubble.SetActive(true);
             int i = int.Parse(_button.gameObject.name.Remove(0, 6));
-            string text = i % 100 > 60 ? (i - 60).ToString() : (i % 100).ToString();
+            string text = i % 100 > 60 ? (i % 100 - 60).ToString() : (i % 100).ToString();
             if (i > 60)
                 text += " (A)";
 
