@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float time => (float)Host.time;
         public static float unscaledTime => (float)Host.unscaledTime;
         public static float timeScale { get; set; } = 1;
-        public static float fixedUnscaledDeltaTime => 0.02f;
     }
 
     public enum KeyCode

@@ -231,19 +231,19 @@ namespace game
             {
                 panel.anchoredPosition = Vector2.Lerp(minVector, maxVector, lastTime / timePart);
                 yield return null;
-                lastTime += Time.fixedUnscaledDeltaTime;
+                lastTime += Time.unscaledDeltaTime;
             }
             panel.anchoredPosition = maxVector;
 
             yield return new WaitForSecondsRealtime(timePart);
 
-            lastTime = Time.fixedUnscaledDeltaTime;
+            lastTime = Time.unscaledDeltaTime;
 
             while (lastTime < timePart)
             {
                 panel.anchoredPosition = Vector2.Lerp(maxVector, minVector, lastTime / timePart);
                 yield return null;
-                lastTime += Time.fixedUnscaledDeltaTime;
+                lastTime += Time.unscaledDeltaTime;
             }
             panel.anchoredPosition = minVector;
         }

@@ -22,7 +22,8 @@ namespace game
                     LastTime += 0.5f;
                     yield return new WaitForSeconds(queueTime);
                 }
-                LastTime = Time.time + 0.5f;
+                else
+                    LastTime = Time.time + 0.5f;
             }
 
             Transform transform = this.gameObject.transform;

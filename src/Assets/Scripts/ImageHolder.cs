@@ -109,7 +109,7 @@ namespace game
 
         public void AutoUpdate(float time)
         {
-            currentIndex = 0;
+            SetSpriteByIndex(0);
             StartCoroutine(SwitchImageByTimer(time));
         }
 
