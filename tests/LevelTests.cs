@@ -39,8 +39,11 @@ namespace game.Tests
             Assert.True(Level.PayPrice(Food(60)));
             Assert.Equal("0", TextOf("food_count"));
             Do("click", "chest");
-            Assert.Contains(new[] { "food_count", "metal_count", "wood_count" }.Sum(n => int.Parse(TextOf(n))), new[] { 70, 75, 80, 85, 90, 95 });
+            Assert.Contains(new[] { "food_count", "metal_count", "wood_count", "stone_count" }.Sum(n => int.Parse(TextOf(n))), new[] { 70, 75, 80, 85, 90, 95 });
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<CIncomeText>(), t => t.transform.position.Equals(new Vector3(8, 0, 0)));
+            for (int i = 0; i < 60 && TextOf("stone_count") == "0"; i++)
+                Do("click", "chest");
+            Assert.NotEqual("0", TextOf("stone_count"));
             var stroke = Scenes.Blank("farmer_stroke");
             var hidden = new ResourceList();
             hidden.AddResource(stroke, 2);
@@ -90,6 +93,9 @@ namespace game.Tests
             Assert.Equal(3, CLevelTiming.Instance.medal);
             Assert.False(Shown("medal_1"));
             Assert.True(Shown("bg_top_no_timer"));
+            CLevelTiming.Instance.StartCoroutine(CLevelTiming.Instance.setFreezePause(3));
+            Wait(3);
+            Assert.False(CLevelTiming.Instance.snowParticle.GetBool("isWorking"));
         }
 
         [Fact]
@@ -148,6 +154,15 @@ namespace game.Tests
             Assert.Equal(1, Time.timeScale);
             Wait(0.2f);
             Assert.True(CLevelTiming.Instance.enabled);
+            string word = new string('a', 200), strings = Path.Combine(Application.streamingAssetsPath, "strings_kr.xml");
+            File.WriteAllText(strings, "<strings><string key=\"level_dialog_1\">" + word + "</string></strings>");
+            Resources.Load<GameControllerConfig>("GameControllerConfig").BuildLanguage = BUILD_LANG.KOR;
+            new GameObject("texts").AddComponent<TextReplaceController>();
+            File.Delete(strings);
+            Go("level_1");
+            Assert.Equal(word.Substring(50) + "...", TextOf("right_panel_text"));
+            Do("click", "dialog_panel");
+            Assert.Equal(word.Substring(150), TextOf("right_panel_text"));
         }
 
         [Fact]
@@ -194,6 +209,9 @@ namespace game.Tests
             Do("click", "skip_tutorial");
             Assert.False(Shown("hint_2_image"));
             Assert.Contains("common.isShowHint=0", File.ReadAllLines(Path.Combine(Application.persistentDataPath, "profile.txt")));
+            Start();
+            Do("click", "castle");
+            Assert.False(GameObject.Find("Tutorial").transform.Find("hint_2/hint_2_image").gameObject.activeSelf);
         }
 
         [Fact]
