@@ -160,7 +160,7 @@ namespace game.Tests
             new GameObject("texts").AddComponent<TextReplaceController>();
             File.Delete(strings);
             Go("level_1");
-            Assert.Equal(word.Substring(50) + "...", TextOf("right_panel_text"));
+            Assert.Equal(word.Substring(0, 150) + "...", TextOf("right_panel_text"));
             Do("click", "dialog_panel");
             Assert.Equal(word.Substring(150), TextOf("right_panel_text"));
         }
