@@ -45,10 +45,10 @@ namespace game
             for (int i = 1; i < cartoonActivation.Length; i++)
             {
                 int progress = ProfileManager.GetLevelMedal(cartoonActivation[i]);
-                GameObject pressTouch = GameObject.Find("cartoon_" + i);
-                if (pressTouch != null)
+                GameObject cartoonButton = GameObject.Find("cartoon_" + i);
+                if (cartoonButton != null)
                 {
-                    pressTouch.GetComponent<Button>().interactable = progress > 0;
+                    cartoonButton.GetComponent<Button>().interactable = progress > 0;
                 }
             }
         }
@@ -294,11 +294,11 @@ namespace game
 
             bubble_fon.position = _button.GetComponent<Transform>().position;
            
-            int _fakeNumber = _button.gameObject.name.LastIndexOf('_');
-            string arg0 = _button.gameObject.name.Remove(_fakeNumber);
-            string arg1 = _button.gameObject.name.Remove(0, arg0.Length + 1);
+            int separatorIndex = _button.gameObject.name.LastIndexOf('_');
+            string textKey = _button.gameObject.name.Remove(separatorIndex);
+            string parameter = _button.gameObject.name.Remove(0, textKey.Length + 1);
 
-            t_bubble.text = TextReplaceController.GetTextWithParameter<String>(arg0, arg1);
+            t_bubble.text = TextReplaceController.GetTextWithParameter<String>(textKey, parameter);
             bubble.transform.localScale = new Vector3(1,1,1);
             rect.localScale = new Vector3(1, 1, 1);
         }

@@ -57,8 +57,8 @@ namespace game
                         {
                             foreach (var interactableObject in interactableObjects)
                             {
-                                List<State> getAllStates = interactableObject.GetComponent<StateController>().GetStates;
-                                foreach (var state in getAllStates)
+                                List<State> states = interactableObject.GetComponent<StateController>().GetStates;
+                                foreach (var state in states)
                                 {
                                     objective.need_count += state.Incom.Resources[objective.inventory_name];
                                 }

@@ -146,9 +146,9 @@ namespace game
             }
         }
 
-        private static void DiscontToStats(List<State> getStates, int percent)
+        private static void DiscontToStats(List<State> states, int percent)
         {
-            foreach (var state in getStates)
+            foreach (var state in states)
             {
                 state.Price.Resources = (state.Price.Resources * (100 - percent)) / 100;
             }

@@ -14,7 +14,7 @@ public class CScreenResolutionController : MonoBehaviour
     private Resolution fullScreenResolution;
     private Resolution lowResolution;
     private bool isFailWindowed;
-    private bool isIntance = false;
+    private bool isInitialized = false;
 
     private void Awake()
     {
@@ -35,8 +35,8 @@ public class CScreenResolutionController : MonoBehaviour
     void Start()
     {
         WarningPanelPrefab = Resources.Load<GameObject>("ErrorScreenSizeMessagePanel");
-        bool mode = ProfileManager.GetString(fullScreenKey, "1") == "1";
-        StartCoroutine(CheckWindowHeght(mode));
+        bool isFullScreen = ProfileManager.GetString(fullScreenKey, "1") == "1";
+        StartCoroutine(CheckWindowHeght(isFullScreen));
     }
 
 
@@ -76,7 +76,7 @@ public class CScreenResolutionController : MonoBehaviour
 
     }
 
-    IEnumerator CheckWindowHeght(bool FS)
+    IEnumerator CheckWindowHeght(bool isFullScreen)
     {
         PlayerPrefs.SetInt("UnitySelectMonitor", 0);
         fullScreenResolution = new Resolution { width = 320, height = 240 };
@@ -114,11 +114,11 @@ public class CScreenResolutionController : MonoBehaviour
             Debug.Log("Small monitor for windowed:" + lowResolution.width + "X" + lowResolution.height);
             isFailWindowed = true;
         }
-        if (FS)
+        if (isFullScreen)
             SetFullScreen();
         else
             SetWindowMode();
-        isIntance = true;
+        isInitialized = true;
     }
 
     IEnumerator PlayerPrefsSetFullscreenToFalse()
@@ -129,7 +129,7 @@ public class CScreenResolutionController : MonoBehaviour
 
     void LateUpdate()
     {
-        if (!isIntance)
+        if (!isInitialized)
             return;
 
         if (Screen.fullScreen != IsCurentFullScreen)

@@ -29,8 +29,8 @@ namespace game
 
         private void allHintOff()
         {
-            CTutorialHint[] hintCount = gameObject.GetComponentsInChildren<CTutorialHint>(true);
-            foreach (CTutorialHint hint in hintCount)
+            CTutorialHint[] hints = gameObject.GetComponentsInChildren<CTutorialHint>(true);
+            foreach (CTutorialHint hint in hints)
             {
                 hint.HintOff();
             }
@@ -38,8 +38,8 @@ namespace game
 
         private void Update()
         {
-            var b = (isPanelTutorial) ? !CLevelController.Instance.IsBaseUIPanelVisible() : CLevelController.Instance.IsUIPanelVisible();
-            _canvas.sortingOrder = b ? 19 : 21;
+            var isBehind = (isPanelTutorial) ? !CLevelController.Instance.IsBaseUIPanelVisible() : CLevelController.Instance.IsUIPanelVisible();
+            _canvas.sortingOrder = isBehind ? 19 : 21;
         }
     }
 }
