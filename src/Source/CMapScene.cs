@@ -108,9 +108,9 @@ namespace game
             if (ProfileManager.GetLevelMedal(debug_levels_count) > 0)
             {
                 if (GameObject.Find("collection_blocker"))
-                GameObject.Find("collection_blocker").gameObject.SetActive(false);
+                GameObject.Find("collection_blocker").SetActive(false);
 
-                if (ProfileManager.GetProperty("level1001_medal") <= 0 && isCollectorMode)
+                if (ProfileManager.GetLevelMedal(1001) <= 0 && isCollectorMode)
                 {
                     if (bubble != null)
                         bubble.SetActive(true);
@@ -224,7 +224,7 @@ namespace game
                 return true;
             while (previousLevel > 0)
             {
-                if (ProfileManager.GetProperty("level" + (previousLevel % 10000) + "_medal") <= 0)
+                if (ProfileManager.GetLevelMedal(previousLevel % 10000) <= 0)
                     return false;
 
                 previousLevel /= 10000;
@@ -275,7 +275,7 @@ namespace game
             if (i > 60)
                 text += " (A)";
 
-            bubble.transform.position = _button.GetComponent<Transform>().position;
+            bubble.transform.position = _button.transform.position;
             Text t_bubble = bubble.GetComponentInChildren<Text>();
             Transform rect = bubble.GetComponentInChildren<Image>().transform;
             t_bubble.text = text;
@@ -292,7 +292,7 @@ namespace game
             Text t_bubble = bubble.GetComponentInChildren<Text>();
             Transform rect = bubble.GetComponentInChildren<Image>().transform;
 
-            bubble_fon.position = _button.GetComponent<Transform>().position;
+            bubble_fon.position = _button.transform.position;
            
             int separatorIndex = _button.gameObject.name.LastIndexOf('_');
             string textKey = _button.gameObject.name.Remove(separatorIndex);
@@ -315,7 +315,7 @@ namespace game
             if (_button.interactable)
                 return;
             bubble.SetActive(true);
-            bubble.transform.position = _button.GetComponent<Transform>().position;
+            bubble.transform.position = _button.transform.position;
             Text t_bubble = bubble.GetComponentInChildren<Text>();
             Transform rect = bubble.GetComponentInChildren<Image>().transform;
             t_bubble.text = TextReplaceController.GetTextWithParameter<String>("AfterLevel", TextReplaceController.GetShortLevelName(openLevel)); // получаем предыдущий уровень
@@ -326,7 +326,7 @@ namespace game
         public void HideGoldStarBubble()
         {
             GameObject go_star_bubble = GameObject.Find("gold_star_buble");
-            go_star_bubble.gameObject.SetActive(false);
+            go_star_bubble.SetActive(false);
         }
 
         public void PlayLastLevel()

@@ -93,7 +93,7 @@ namespace game
 
         public Vector2 getPosition()
         {
-            return base_image.transform.position; ;
+            return base_image.transform.position;
         }
     }
 }

@@ -26,9 +26,8 @@ namespace game
                     LastTime = Time.time + 0.5f;
             }
 
-            Transform transform = this.gameObject.transform;
-            transform.gameObject.SetActive(true);
-            transform.gameObject.GetComponent<Text>().text = text;
+            gameObject.SetActive(true);
+            GetComponent<Text>().text = text;
             transform.Find("icon").GetComponent<Image>().sprite = resSprite;
 
             Vector3 startPos = pos;

@@ -71,7 +71,7 @@ public class CScreenResolutionController : MonoBehaviour
         }
         else
         {
-            WarningPanel.gameObject.SetActive(true);
+            WarningPanel.SetActive(true);
         }
 
     }
@@ -135,7 +135,7 @@ public class CScreenResolutionController : MonoBehaviour
         if (Screen.fullScreen != IsCurentFullScreen)
         {
             IsCurentFullScreen = !IsCurentFullScreen;
-            ProfileManager.SetString("FullScreen", IsCurentFullScreen ? "1" : "0");
+            ProfileManager.SetString(fullScreenKey, IsCurentFullScreen ? "1" : "0");
             if (IsCurentFullScreen)
                 SetFullScreen();
             else
