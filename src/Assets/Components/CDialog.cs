@@ -150,15 +150,15 @@ namespace game
 
             if (current_string <= persSprites.Length)
             {
-                Image perss = isLeftActiv ? PersRight : PersLeft;
-                perss.sprite = persSprites[current_string - 1];
+                Image pers = isLeftActiv ? PersRight : PersLeft;
+                pers.sprite = persSprites[current_string - 1];
 
-                perss.SetNativeSize();
+                pers.SetNativeSize();
 
                 Vector2 pivot = new Vector2(
-                    perss.sprite.pivot.x / perss.sprite.rect.size.x,
-                    perss.sprite.pivot.y / perss.sprite.rect.size.y);
-                perss.rectTransform.pivot = pivot;
+                    pers.sprite.pivot.x / pers.sprite.rect.size.x,
+                    pers.sprite.pivot.y / pers.sprite.rect.size.y);
+                pers.rectTransform.pivot = pivot;
             }
             RightPanel.SetActive(isLeftActiv);
             LeftPanel.SetActive(!isLeftActiv);
