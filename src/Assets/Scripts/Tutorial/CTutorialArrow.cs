@@ -115,12 +115,7 @@ namespace game
             {
                 parent.ArowDeactiv();
                 gameObject.SetActive(false);
-                if (isUniversalObject)
-                {
-                    universalObject.OnStateChange.RemoveListener(DecreaseStopCount);
-                }
-                if (tipButton)
-                    tipButton.onClick.RemoveListener(DecreaseStopCount);
+                OnDestroy();
             }
         }
 
